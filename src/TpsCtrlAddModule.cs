@@ -189,6 +189,9 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                     for (int x = 1; x < 1000; x++)
                     {
                         defaultName = string.Format("Module{0}", x.ToString());
+                        // Reset so each candidate starts unmatched; if every candidate up to
+                        // Module999 is taken, found stays true after the loop ends.
+                        found = false;
 
                         foreach (ModuleInfo mod in modInfo)
                         {
@@ -205,9 +208,6 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                         {
                             break;
                         }
-                        // Reset so the next candidate starts unmatched; if every candidate up to
-                        // Module999 is taken, found stays true after the loop ends.
-                        found = false;
                     }
 
                     // When all 999 candidates are in use the default is an empty name, which
@@ -272,13 +272,13 @@ namespace DRAVEVIO.Robotics.Tps.Controls
 						// skips it.
 						if (_buttonName != null) _buttonName.Dispose();_buttonName = null;
 						if (_comboBoxType != null) _comboBoxType.Dispose();_comboBoxType = null;
-		                // The bold Courier New font is created by this dialog and used only by the
-		                // name box, so the dialog disposes it here.
-		                if (_font16CourierNew != null) _font16CourierNew.Dispose();_font16CourierNew = null;
 						if (_labelName != null) _labelName.Dispose();_labelName = null;	
 						if (_labelTitle != null) _labelTitle.Dispose();_labelTitle = null;	
 						if (_labelType != null) _labelType.Dispose();_labelType = null;
 						if (_tbName != null) _tbName.Dispose();_tbName = null;	
+		                // The bold Courier New font is created by this dialog and used only by the
+		                // name box, so the dialog disposes it here, after the name box.
+		                if (_font16CourierNew != null) _font16CourierNew.Dispose();_font16CourierNew = null;
 					}
 				}
 				//. Call inherited last
@@ -367,7 +367,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
 			_buttonName = new DRAVEVIO.Robotics.Tps.Windows.Forms.Button();
 
 			Icon = _tpsRM.GetImage("tpu-rapidEditor16.png");
-			ActionItemEnabled = true;
+			ActionItemEnabled = false;
 			CancelItemEnabled = true;
 		
 			_labelTitle.Font = DRAVEVIO.Robotics.Tps.Windows.Forms.TpsFont.Font12b;
