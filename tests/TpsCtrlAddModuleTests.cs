@@ -238,7 +238,7 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData("1x", "Module Error: The module name '1x' is not valid.\n\nThe name must start with a letter and hold only letters, digits and underscores.")]
+		[InlineData("Proc", "Module Error: 'Proc' is a reserved word.")]
 		[InlineData("MODULE1", "Error: The module 'MODULE1' already exists in task T_ROB1.")]
 		[InlineData("Refused", "Module Error: The module 'Refused' could not be created.")]
 		public void Ok_ShowsWhyTheNameIsRefusedAndStaysOpen(string name, string message)
@@ -286,6 +286,7 @@ namespace Tests
 		[Theory]
 		[InlineData("", true, "Module Error: The module name '' is not valid.\n\nThe name is empty.")]
 		[InlineData("A23456789012345678901234567890123", true, "Module Error: The module name 'A23456789012345678901234567890123' is not valid.\n\nThe name is longer than 32 characters.")]
+		[InlineData("1x", true, "Module Error: The module name '1x' is not valid.\n\nThe name must start with a letter and hold only letters, digits and underscores.")]
 		[InlineData("mOdUlE", true, "Module Error: 'mOdUlE' is a reserved word.")]
 		[InlineData("Module1", true, DuplicateProgramModule)]
 		[InlineData("BASE", true, "Error: The system module 'BASE' already exists.")]
