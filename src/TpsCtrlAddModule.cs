@@ -76,38 +76,34 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             try
             {
                 _task = t;
-                string ProgramName = string.Empty;
-                string TaskName = string.Empty;
-                int TaskId = -1;
-                string windowTitle = (string.Format("{0} ", _tpsRM.GetString("VIEWRCO_TXT_NEWMODULE")));
+                string windowTitle = string.Format("{0} ", _tpsRM.GetString("VIEWRCO_TXT_NEWMODULE"));
 
-
-                TaskName = _task.Name;
-                ProgramName = _task.ProgramName;
-                TaskId = _task.Number;
+                string taskName = _task.Name;
+                string programName = _task.ProgramName;
+                int taskId = _task.Number;
 
                 // The title suffix depends on which parts are known: program and task name,
                 // program and task number, task name alone, or task number alone.
-                if (ProgramName != string.Empty)
+                if (programName != string.Empty)
                 {
-                    if (TaskName != string.Empty)
+                    if (taskName != string.Empty)
                     {
-                        windowTitle += (string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL"), ProgramName, TaskName));
+                        windowTitle += string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL"), programName, taskName);
                     }
                     else
                     {
-                        windowTitle += (string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL1"), ProgramName, TaskId));
+                        windowTitle += string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL1"), programName, taskId);
                     }
                 }
                 else
                 {
-                    if (TaskName.Length > 0)
+                    if (taskName.Length > 0)
                     {
-                        windowTitle += (string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL2"), TaskName));
+                        windowTitle += string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL2"), taskName);
                     }
                     else
                     {
-                        windowTitle += (string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL3"), TaskId));
+                        windowTitle += string.Format(_tpsRM.GetString("VIEWRCO_TXT_TITLEURL3"), taskId);
                     }
                 }
 
