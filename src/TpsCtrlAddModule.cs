@@ -297,7 +297,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
             string name = string.Empty;
             string fileName;
             ModuleAttributeType type;
-            string CAPTION;
+            string caption;
 			try
 			{
                 name = ModuleName.Trim();
@@ -309,7 +309,6 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                 fileName = FileName;
                 // Program and any type other than System map to NoRange; only System gives
                 // SysModule.
-                type = ModuleAttributeType.NoRange;
                 switch (ModuleType)
                 {
                     case ModuleType.System:
@@ -333,9 +332,9 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                 // by this HResult and shown as the same duplicate message.
                 if (gex.HResult == DuplicateDataHResult)
                 {
-                    CAPTION = _tpsRM.GetString("VIEWCAL_TXT_GTPUERROR");
+                    caption = _tpsRM.GetString("VIEWCAL_TXT_GTPUERROR");
                     string message = string.Format(_tpsRM.GetString("VIEWRDA_TXT_ADDPRGMODULE_EXIST"), name, _task.Info.Name);
-                    GTPUMessageBox.Show(this, null, message, CAPTION, MessageBoxIcon.Hand, MessageBoxButtons.OK);
+                    GTPUMessageBox.Show(this, null, message, caption, MessageBoxIcon.Hand, MessageBoxButtons.OK);
                 }
                 else
                 {
