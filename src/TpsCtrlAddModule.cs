@@ -454,9 +454,9 @@ namespace DRAVEVIO.Robotics.Tps.Controls
         {
             TpsResourceManager rm;
             string message;
-            TpsResourceManager rsx;
-            TpsResourceManager rsx2;
-            string message2;
+            TpsResourceManager reservedRM;
+            TpsResourceManager duplicateRM;
+            string duplicateMessage;
 
             try
 			{
@@ -464,13 +464,13 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                 // duplicates in the task, and the first failure shows one message and returns
                 // false.
                 moduleName = moduleName.Trim();
-                ValidIdentifierResult vlIdentRes = Rapid.IsValidIdentifier(moduleName);
-                if (vlIdentRes != ValidIdentifierResult.NoError)
+                ValidIdentifierResult identifierResult = Rapid.IsValidIdentifier(moduleName);
+                if (identifierResult != ValidIdentifierResult.NoError)
                 {
                     rm = new TpsResourceManager();
 
                     message = string.Empty;
-                    switch (vlIdentRes)
+                    switch (identifierResult)
                     {
                         case ValidIdentifierResult.ZeroLength:
                             message = rm.GetString("VIEWRCO_TXT_ERRMODNAME_EMPTY");
@@ -481,7 +481,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                         case ValidIdentifierResult.InvalidCharacter:
                             message = rm.GetString("VIEWRCO_TXT_ERRMODNAME_INVALIDCHAR");
                             break;
-                    };
+                    }
 
                     GTPUMessageBox.Show(parentMsg, null,
                         string.Format(rm.GetString("VIEWRCO_TXT_ERRMODNAME"), moduleName) + "\n\n" +
@@ -493,15 +493,15 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                 //. Test reserved words
                 if (Rapid.IsReservedWord(moduleName))
                 {
-                    rsx = new TpsResourceManager();
-                    GTPUMessageBox.Show(parentMsg, null, string.Format(rsx.GetString("VIEWRDA_TXT_RESERVEDWORD"), moduleName), rsx.GetString("VIEWRCO_TXT_ERRMODCAPTION"), MessageBoxIcon.Hand, MessageBoxButtons.OK);
+                    reservedRM = new TpsResourceManager();
+                    GTPUMessageBox.Show(parentMsg, null, string.Format(reservedRM.GetString("VIEWRDA_TXT_RESERVEDWORD"), moduleName), reservedRM.GetString("VIEWRCO_TXT_ERRMODCAPTION"), MessageBoxIcon.Hand, MessageBoxButtons.OK);
                     return false;
                 }
 
                 //. Test the module is not already inserted.
                 if (contextTask != null)
                 {
-                    rsx2 = new TpsResourceManager();
+                    duplicateRM = new TpsResourceManager();
 
                     foreach (ModuleInfo module in contextTask.Modules)
                     {
@@ -511,13 +511,13 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                         	// with any other module type does not.
                         	if(module.Type == ModuleType.Program)
                         	{
-                        		message2 = string.Format(rsx2.GetString("VIEWRDA_TXT_ADDPRGMODULE_EXIST"), moduleName, contextTask.Info.Name);
+                        		duplicateMessage = string.Format(duplicateRM.GetString("VIEWRDA_TXT_ADDPRGMODULE_EXIST"), moduleName, contextTask.Info.Name);
                         	}
                         	else
                         	{
-                        		message2 = string.Format(rsx2.GetString("VIEWRDA_TXT_ADDSYSMODULE_EXIST"), moduleName);
+                        		duplicateMessage = string.Format(duplicateRM.GetString("VIEWRDA_TXT_ADDSYSMODULE_EXIST"), moduleName);
                         	}
-                            GTPUMessageBox.Show(parentMsg, null, message2, rsx2.GetString("VIEWCAL_TXT_GTPUERROR"), MessageBoxIcon.Hand, MessageBoxButtons.OK);
+                            GTPUMessageBox.Show(parentMsg, null, duplicateMessage, duplicateRM.GetString("VIEWCAL_TXT_GTPUERROR"), MessageBoxIcon.Hand, MessageBoxButtons.OK);
                             return false;
                         }
                     }
