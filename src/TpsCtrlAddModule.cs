@@ -546,9 +546,9 @@ namespace DRAVEVIO.Robotics.Tps.Controls
 		/// <summary>
 		/// Select character from alpahpad.
 		/// </summary>
-		/// <param name="Sender"></param>
-		/// <param name="EventArgs"></param>
-		private void ButtonName_Click(object Sender, EventArgs EventArgs) 
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void ButtonName_Click(object sender, EventArgs e) 
 		{
 			try
 			{
@@ -561,9 +561,9 @@ namespace DRAVEVIO.Robotics.Tps.Controls
 				apad.Icon = Icon;
 				apad.ShowMe(this);
 			} 
-			catch(Exception e) 
+			catch(Exception ex) 
 			{
-				ExceptionHelp.HandleException(this, "ButtonName_Click", e);
+				ExceptionHelp.HandleException(this, "ButtonName_Click", ex);
 			}
         }
 
