@@ -184,7 +184,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
                     // Module3.
                     for (int x = 1; x < 1000; x++)
                     {
-                        defaultName = string.Format("Module{0}", x.ToString());
+                        defaultName = string.Format("Module{0}", x);
                         // Reset so each candidate starts unmatched; if every candidate up to
                         // Module999 is taken, found stays true after the loop ends.
                         found = false;
@@ -435,7 +435,7 @@ namespace DRAVEVIO.Robotics.Tps.Controls
 			{
 				// Action is enabled only when the name holds something besides whitespace; full
 				// validation is left until Action is pressed.
-				ActionItem.Enabled = !(_tbName.Text.Trim().Length == 0);
+				ActionItem.Enabled = _tbName.Text.Trim().Length != 0;
 			}
 			catch(Exception ex)
 			{
